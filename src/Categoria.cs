@@ -1,0 +1,71 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using ws;
+using static ws.BELSADEXWs;
+
+public class Categoria : MonoBehaviour
+{
+    public string id;
+    public string nome;
+    public Text Texto;
+    public RawImage Imagem;
+    public GameObject Load;
+
+    void Start()
+    {
+    }
+
+    // Quando passa script habilitar ou desabilitar
+    private void OnEnable()
+    {
+        StartCoroutine(foto());
+    }
+
+    public void Clicou()
+    {
+        print("Clicou em " + id);
+        Temas.id = id;
+        PlayerPrefs.SetString("idTema", id);
+        StartCoroutine(CarregaItens());
+    }
+
+    // Pegando foto do servidor para a categoria
+    IEnumerator foto()
+    {
+        print(urlCategorias + id + ".png?id=" + Time.deltaTime);
+        WWW www = new WWW(urlCategorias + id + ".png?id=" + Time.deltaTime);
+
+        yield return www;
+
+        if (www.error == null)
+        {
+            Imagem.texture = www.texture;
+            this.Load.SetActive(false);
+        }
+        else
+        {
+            this.gameObject.SetActive(false);
+        }
+    }
+
+    IEnumerator CarregaItens()
+    {
+        //Define caminho da galeria
+        WWW www = new WWW(urlCategorias + id + "/fundos.txt");
+        yield return www;
+        if (www.isDone)
+        {
+            Temas.Fundos = www.text.Split('\n');
+            www = new WWW(urlCategorias + id + "/textos.txt");
+            yield return www;
+            if (www.isDone)
+            {
+                Temas.Textos = www.text.Split('\n');
+                SceneManager.LoadScene("MontagemFigura");
+            }
+        }
+    }
+}
