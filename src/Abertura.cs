@@ -110,6 +110,7 @@ public class Abertura : MonoBehaviour
             else
             {
                 StartCoroutine(executa("insert into login (Nome,Usuario,email,senha) values ('Padrao','padrao','" + Aspas(email) + "','" + Aspas(senha) + "')", GatinhoVazio));
+                emailChecado = delegate { };
                 ChecaUsuario(email, senha);
                 StartCoroutine(AbrirPnlAviso("Cadastrado realizado com sucesso! Bem vindo (a)!", true));
             }
@@ -131,6 +132,7 @@ public class Abertura : MonoBehaviour
 
     public void CadastrarFace2(bool sim)
     {
+        emailChecado = delegate { };
         if (GetString("face_cada") == GetString("face_id"))
         {
             ChecaUsuario(GetString("face_email"), GetString("face_id"));

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ws;
 using static ws.BELSADEXWs;
 
 public class Categoria : MonoBehaviour

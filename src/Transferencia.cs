@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class Transferencia
+{
+    public static Texture2D ImagemSelecionada;
+}
