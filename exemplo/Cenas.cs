@@ -50,7 +50,7 @@ public static class Cenas
                 C<Text>("LOG");
                 var controle = G("controle");
                 Abertura abertura = Script<Abertura>(controle);
-                abertura.animacaoLogo = 100;
+                abertura.animacaoLogo = 70;
                 abertura.escalaLogo = 1;
                 abertura.posicaoLogoAbertura = 300;
                 abertura.escalaLogoAbertura = 1;

@@ -109,10 +109,12 @@ public class Abertura : MonoBehaviour
             }
             else
             {
-                StartCoroutine(executa("insert into login (Nome,Usuario,email,senha) values ('Padrao','padrao','" + Aspas(email) + "','" + Aspas(senha) + "')", GatinhoVazio));
                 emailChecado = delegate { };
-                ChecaUsuario(email, senha);
-                StartCoroutine(AbrirPnlAviso("Cadastrado realizado com sucesso! Bem vindo (a)!", true));
+                StartCoroutine(executa("insert into login (Nome,Usuario,email,senha) values ('Padrao','padrao','" + Aspas(email) + "','" + Aspas(senha) + "')", delegate
+                {
+                    ChecaUsuario(email, senha);
+                    StartCoroutine(AbrirPnlAviso("Cadastrado realizado com sucesso! Bem vindo (a)!", true));
+                }));
             }
         }
         catch
@@ -153,10 +155,12 @@ public class Abertura : MonoBehaviour
                 }
                 else
                 {
-                    StartCoroutine(executa("insert into login (Nome,Usuario,email,senha) values ('" + Aspas(nome) + "','" + Aspas(GetString("face_nome")) + "','" + Aspas(email) + "','" + Aspas(senha) + "')", GatinhoVazio));
-                    ChecaUsuario(email, senha);
-                    StartCoroutine(AbrirPnlAviso("Cadastrado realizado com sucesso! Bem vindo (a)!", true));
-                    SetString("face_cada", GetString("face_id"));
+                    StartCoroutine(executa("insert into login (Nome,Usuario,email,senha) values ('" + Aspas(nome) + "','" + Aspas(GetString("face_nome")) + "','" + Aspas(email) + "','" + Aspas(senha) + "')", delegate
+                    {
+                        ChecaUsuario(email, senha);
+                        StartCoroutine(AbrirPnlAviso("Cadastrado realizado com sucesso! Bem vindo (a)!", true));
+                        SetString("face_cada", GetString("face_id"));
+                    }));
 
                 }
             }
@@ -208,7 +212,7 @@ public class Abertura : MonoBehaviour
     public void ChecaEmail(string email)
     {
         email1 = email;
-        StartCoroutine(executa("select * from login", ChecaEmail2));
+        StartCoroutine(executa("select * from login where email = @p0", ChecaEmail2, email));
     }
 
     public delegate void EmailChecado(bool sim);
@@ -231,7 +235,7 @@ public class Abertura : MonoBehaviour
     {
         email2 = email;
         senha2 = senha;
-        StartCoroutine(executa("select * from login", ChecaUsuario2));
+        StartCoroutine(executa("select * from login where email = @p0 and senha = @p1", ChecaUsuario2, email, senha));
     }
 
 
@@ -291,7 +295,7 @@ public class Abertura : MonoBehaviour
                 // Move para cima
                 if (Logotipo.transform.localPosition.y != posicaoLogoAbertura)
                 {
-                    Logotipo.transform.localPosition = new Vector2(_X, Logotipo.transform.localPosition.y + animacaoLogo);
+                    Logotipo.transform.localPosition = new Vector2(_X, Math.Min(Logotipo.transform.localPosition.y + animacaoLogo, posicaoLogoAbertura));
                 }
                 // Diminui x3
                 if (Logotipo.transform.localScale.x > escalaLogoAbertura)
@@ -313,7 +317,7 @@ public class Abertura : MonoBehaviour
                 // Move para baixo
                 if (Logotipo.transform.localPosition.y != posicaoLogoAbertura)
                 {
-                    Logotipo.transform.localPosition = new Vector2(_X, Logotipo.transform.localPosition.y - animacaoLogo);
+                    Logotipo.transform.localPosition = new Vector2(_X, Math.Max(Logotipo.transform.localPosition.y - animacaoLogo, posicaoLogoAbertura));
                 }
                 // Aumenta x3
                 if (Logotipo.transform.localScale.x < escalaLogoAbertura)
@@ -358,7 +362,7 @@ public class Abertura : MonoBehaviour
             // Move para cima
             if (Logotipo.transform.localPosition.y != posicaoLogoForms)
             {
-                Logotipo.transform.localPosition = new Vector2(_X, Logotipo.transform.localPosition.y + animacaoLogo);
+                Logotipo.transform.localPosition = new Vector2(_X, Math.Min(Logotipo.transform.localPosition.y + animacaoLogo, posicaoLogoForms));
             }
             // Diminui x3
             if (Logotipo.transform.localScale.x > escalaLogoForms)

@@ -34,8 +34,8 @@ public class Categoria : MonoBehaviour
     // Pegando foto do servidor para a categoria
     IEnumerator foto()
     {
-        print(urlCategorias + id + ".png?id=" + Time.deltaTime);
-        WWW www = new WWW(urlCategorias + id + ".png?id=" + Time.deltaTime);
+        print(urlCategorias + id + ".png?id=" + System.DateTime.Now.Ticks);
+        WWW www = new WWW(urlCategorias + id + ".png?id=" + System.DateTime.Now.Ticks);
 
         yield return www;
 
@@ -55,12 +55,12 @@ public class Categoria : MonoBehaviour
         //Define caminho da galeria
         WWW www = new WWW(urlCategorias + id + "/fundos.txt");
         yield return www;
-        if (www.isDone)
+        if (www.error == null)
         {
             Temas.Fundos = www.text.Split('\n');
             www = new WWW(urlCategorias + id + "/textos.txt");
             yield return www;
-            if (www.isDone)
+            if (www.error == null)
             {
                 Temas.Textos = www.text.Split('\n');
                 SceneManager.LoadScene("MontagemFigura");

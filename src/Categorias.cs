@@ -23,7 +23,7 @@ public class Categorias : MonoBehaviour
     {
         WWW www = new WWW(ws.MBRWs.urlCategorias+"categorias.txt");
         yield return www;
-        if (www.isDone)
+        if (www.error == null)
         {
             ListaCategorias = www.text.Split('\n');
 			print(www.text);

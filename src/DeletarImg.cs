@@ -49,13 +49,13 @@ public class DeletarImg : MonoBehaviour
 		print(ws.MBRWs.urlImagens + gameObject.name);
 		yield return www;
 		Load.SetActive(false);
-		if (www.isDone)
+		if (www.error == null)
 		{
 			Textura.texture = www.texture;
 			Face.SetActive(true);
 
 			string filename = System.IO.Path.Combine(Application.persistentDataPath, gameObject.name);
-			Texture2D tex = www.texture;
+			Texture2D tex = (Texture2D)Textura.texture;
 			var bytes = tex.EncodeToPNG();
 			System.IO.File.WriteAllBytes(filename, bytes);
 		}

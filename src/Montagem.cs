@@ -159,7 +159,8 @@ public class Montagem : MonoBehaviour
 			scvFrases.SetActive(true);
 			scvTemas.SetActive(false);
 			destruirObjetosIndicativos("-claro");//limpar temas BG clara 
-			preencherFrases(tipoMontagem);
+			if (scvFrases.GetComponentsInChildren<TemaTexto>().Length == 0)
+				preencherFrases(tipoMontagem);
 		}
 	}
 
@@ -201,7 +202,7 @@ public class Montagem : MonoBehaviour
 		{
 			WWW www = new WWW(ws.MBRWs.urlCategorias + id + "/Fundo/" + imagem);
 			yield return www;
-			if (www.isDone)
+			if (www.error == null)
 			{
 				ultimaImg = imagem;
 				GameObject.Find("imagemFundoFinal").GetComponent<RawImage>().texture = www.texture;

@@ -24,6 +24,10 @@ public class AberturaTestes
         Assert.Contains("txtAviso \"Email já cadastrado!\"", saida);
         Assert.DoesNotContain("== cena principal", saida);
         Assert.Equal("1\n", Sql($"select count(*) from login where email = '{email}'"));
+        Sql("create trigger if not exists falha before insert on login when new.email like 'falha%' begin select raise(abort, 'falha'); end");
+        saida = Rodar(Cadastro("falha" + email));
+        Assert.DoesNotContain("Cadastrado realizado", saida);
+        Assert.DoesNotContain("== cena principal", saida);
     }
 
     [Fact]

@@ -27,6 +27,9 @@ public class PrincipalTestes
         Assert.DoesNotContain(outro.a, telas[^2]);
         Assert.Contains($"  {u.b}\n    Textura imagem 30x40\n    Face\n", telas[^1]);
         Assert.True(File.Exists(Path.Combine(Dados, u.b)));
+        File.Delete(Path.Combine(Imagens, outro.b));
+        Rodar(Entrar(outro.email) + $"espera 1\nbotao {outro.b} downloadImagem BtD\n");
+        Assert.False(File.Exists(Path.Combine(Dados, outro.b)));
     }
 
     [Fact]
