@@ -34,8 +34,9 @@ public class Categoria : MonoBehaviour
     // Pegando foto do servidor para a categoria
     IEnumerator foto()
     {
-        print(urlCategorias + id + ".png?id=" + System.DateTime.Now.Ticks);
-        WWW www = new WWW(urlCategorias + id + ".png?id=" + System.DateTime.Now.Ticks);
+        string url = urlCategorias + id + ".png?id=" + System.DateTime.Now.Ticks;
+        print(url);
+        WWW www = new WWW(url);
 
         yield return www;
 
