@@ -27,10 +27,10 @@ public class DeletarImg : MonoBehaviour
 
 	void veja()
 	{
-		string filename1 = System.IO.Path.Combine(Application.persistentDataPath, name);
-		if (System.IO.File.Exists(filename1))
+		string filename = System.IO.Path.Combine(Application.persistentDataPath, name);
+		if (System.IO.File.Exists(filename))
 		{
-			byte[] b = System.IO.File.ReadAllBytes(filename1);
+			byte[] b = System.IO.File.ReadAllBytes(filename);
 			Texture2D tex = new Texture2D(1024, 768, TextureFormat.ARGB32, false);
 			tex.LoadImage(b);
 			Textura.texture = tex;
@@ -63,8 +63,8 @@ public class DeletarImg : MonoBehaviour
 
 	public void Compartilha()
 	{
-		string filename1 = System.IO.Path.Combine(Application.persistentDataPath, name);
-		byte[] b = System.IO.File.ReadAllBytes(filename1);
+		string filename = System.IO.Path.Combine(Application.persistentDataPath, name);
+		byte[] b = System.IO.File.ReadAllBytes(filename);
 		Texture2D tex = new Texture2D(1024, 768, TextureFormat.ARGB32, false);
 		tex.LoadImage(b);
 		Transferencia.ImagemSelecionada = tex;

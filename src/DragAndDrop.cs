@@ -16,12 +16,12 @@ public class DragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		Vector3 teste = eventData.delta;
+		Vector3 deslocamento = eventData.delta;
 		if (somenteY)
 		{
-			teste.x = XFixo;
+			deslocamento.x = XFixo;
 		}
-		transform.position = transform.position + teste;
+		transform.position = transform.position + deslocamento;
 	}
 	
 	public void OnEndDrag(PointerEventData eventData)

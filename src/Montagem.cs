@@ -256,7 +256,7 @@ public class Montagem : MonoBehaviour
 		int idUsuario;
 		if (int.TryParse(PlayerPrefs.GetString("id"), out idUsuario))
 		{
-			StartCoroutine(ws.MBRWs.executa("insert into imgcompartilhada (idUsuario, caminhoImg) values (" + idUsuario + ",'" + nomeImg.Replace("'", "''") + "' )", ws.MBRWs.GatinhoVazio));
+			StartCoroutine(ws.MBRWs.executa("insert into imgcompartilhada (idUsuario, caminhoImg) values (" + idUsuario + ",'" + nomeImg.Replace("'", "''") + "' )", ws.MBRWs.RetornoVazio));
 		}
 		yield return new WaitForSeconds(3);
 		LiberarTelaCompartilhamento();

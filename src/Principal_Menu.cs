@@ -55,7 +55,7 @@ public class Principal_Menu : MonoBehaviour
 
     public void ConfirmarDeletar()
     {
-        StartCoroutine(executa("delete from imgcompartilhada where id = @p0", GatinhoVazio, idImgDeletar));
+        StartCoroutine(executa("delete from imgcompartilhada where id = @p0", RetornoVazio, idImgDeletar));
         pnlDeletarImg.SetActive(false);
         ListarImagens();
     }

@@ -51,7 +51,7 @@ public class ws : MonoBehaviour
                 retorno(www.text);
         }
 
-        public static void GatinhoVazio(string r) { }
+        public static void RetornoVazio(string r) { }
 
         // Uma linha por registro, colunas separadas por tabulação
         public static List<Registros> ResultadoParaString(string r)
