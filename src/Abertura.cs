@@ -90,7 +90,6 @@ public class Abertura : MonoBehaviour
     public void Cadastrar()
     {
         string email = txtEmailCad.text;
-        string senha = txtSenhaCad.text;
 
         emailChecado = new EmailChecado(Cadastrar2);
         ChecaEmail(email);
@@ -126,7 +125,6 @@ public class Abertura : MonoBehaviour
     public void CadastrarFace()
     {
         string email = GetString("face_email");
-        string senha = GetString("face_id");
 
         emailChecado = new EmailChecado(CadastrarFace2);
         ChecaEmail(email);
@@ -191,8 +189,6 @@ public class Abertura : MonoBehaviour
     {
         try
         {
-            string email = txtEmailLogin.text;
-            string senha = txtSenhaLogin.text;
             if (sim)
             {
                 StartCoroutine(AbrirPnlAviso("Bem vindo (a)!", true));
@@ -285,8 +281,6 @@ public class Abertura : MonoBehaviour
 
         bool fim = false;
         float _X = Logotipo.transform.localPosition.x;
-        float _Y = Logotipo.transform.localPosition.y;
-        float _Z = Logotipo.transform.localPosition.z;
 
         while (!fim)
         {
@@ -354,8 +348,6 @@ public class Abertura : MonoBehaviour
         ChamaPainel(99);
         bool fim = false;
         float _X = Logotipo.transform.localPosition.x;
-        float _Y = Logotipo.transform.localPosition.y;
-        float _Z = Logotipo.transform.localPosition.z;
 
         while (!fim)
         {

@@ -54,7 +54,6 @@ public class Categorias : MonoBehaviour
                 objItemCategoria.transform.localScale = new Vector3(1, 1, 1);
             }
         }
-        ContentSizeFitter cs = ListaCategoria.GetComponent<ContentSizeFitter>();
         vp.SetActive(false);
         vp.SetActive(true);
     }

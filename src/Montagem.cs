@@ -105,7 +105,7 @@ public class Montagem : MonoBehaviour
 	{
 		int start = 1;
 		string[] cat = Temas.Fundos;
-		GameObject gObj = new GameObject();
+		GameObject gObj;
 		foreach (string c in cat)
 		{
 			if (c !=string.Empty)
@@ -115,7 +115,7 @@ public class Montagem : MonoBehaviour
 				gObj.name = c.Split('|')[0];
 				gObj.GetComponent<Tema>().id = PlayerPrefs.GetString("idTema");
 				gObj.GetComponent<Tema>().imagem = c.Split('|')[0];
-				gObj.GetComponent<Tema>().pimagem = "p" + c.Split(('|'))[0].Replace("png", "jpg").Replace("PNG","jpg");
+				gObj.GetComponent<Tema>().pimagem = "p" + c.Split('|')[0].Replace("png", "jpg").Replace("PNG","jpg");
 				string[] posImg = c.Split('|')[1].Split(',');
 				string[] posTex = c.Split('|')[2].Split(',');
 				gObj.GetComponent<Tema>().posicao = new Vector2(float.Parse(posImg[0]), float.Parse(posImg[1]));
@@ -135,7 +135,7 @@ public class Montagem : MonoBehaviour
 	private void preencherFrases(string tipo)
 	{
 		string[] cat = Temas.Textos;
-		GameObject gObj = new GameObject();
+		GameObject gObj;
 		foreach (string c in cat)
 		{
 			gObj = Instantiate(btnImgTextoRef, scvFrases.transform.position, scvFrases.transform.rotation);
@@ -174,9 +174,9 @@ public class Montagem : MonoBehaviour
 
 		imgSelect.GetComponentInChildren<Image>().color = new Color(255, 255, 255, 1);
 		
-		GameObject go = ((GameObject)Instantiate(Resources.Load("Prefabs/imagemFinal")));
-		go.GetComponent<Transform>().SetParent(pnlImagemFinal.GetComponent<Transform>());
-		go.GetComponent<Transform>().localPosition = new Vector3(0,0,0);
+		GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/imagemFinal"));
+		go.transform.SetParent(pnlImagemFinal.transform);
+		go.transform.localPosition = new Vector3(0,0,0);
 		go.transform.localScale = new Vector3(1,1,1);
 		StartCoroutine(trocarImagemSelecionada());
 	}
@@ -195,7 +195,7 @@ public class Montagem : MonoBehaviour
 
 	private IEnumerator trocarImagemSelecionada()
 	{
-		string id = PlayerPrefs.GetString("idTema"); ;
+		string id = PlayerPrefs.GetString("idTema");
 		string imagem = PlayerPrefs.GetString("nome_imagem");
 
 		if (ultimaImg != imagem)
@@ -247,8 +247,8 @@ public class Montagem : MonoBehaviour
 		string nomeImg = PlayerPrefs.GetString("id") + "_" + System.DateTime.Now.Ticks + ".png";
 		
 		pnlImagemFinal.transform.parent = receptor.transform;
-		pnlImagemFinal.GetComponent<Transform>().transform.localPosition = new Vector3(0, 0, 0);
-		pnlImagemFinal.GetComponent<Transform>().transform.localScale = new Vector3(1.7f, 1.6f, 1.6f);
+		pnlImagemFinal.transform.localPosition = new Vector3(0, 0, 0);
+		pnlImagemFinal.transform.localScale = new Vector3(1.7f, 1.6f, 1.6f);
 		PlayerPrefs.SetString("imagem", nomeImg);
 		yield return new WaitForSeconds(2.0f);
 		StartCoroutine(GameObject.Find("controle").GetComponent<ws>().UploadArquivo(nomeImg, (int)pnlImagemFinal.GetComponent<RectTransform>().rect.width, (int)pnlImagemFinal.GetComponent<RectTransform>().rect.height, (int)pnlImagemFinal.transform.position.x, (int)pnlImagemFinal.transform.position.y));
@@ -287,7 +287,6 @@ public class Montagem : MonoBehaviour
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Homenagem Family Game");
 		// 3
 		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-		AndroidJavaClass fileClass = new AndroidJavaClass("java.io.File");
 		AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", trgt);
 		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("fromFile", fileObject);
 		// 4
@@ -309,7 +308,7 @@ public class Montagem : MonoBehaviour
 	public void VoltarParaCompartilhamento()
 	{
 		print(22222222222222222);
-		pnlImagemFinal.GetComponent<Transform>().transform.localPosition = new Vector3(0, -9.5f, 0);
+		pnlImagemFinal.transform.localPosition = new Vector3(0, -9.5f, 0);
 		pnlFinalizar.SetActive(false);
 		pnlImagemBG.SetActive(false);
 		Screen.orientation = ScreenOrientation.Portrait;

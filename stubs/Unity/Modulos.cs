@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour { public string text = ""; }
     public class InputField : MonoBehaviour { public string text = ""; }
     public class Image : MonoBehaviour { public Color color = new Color(1, 1, 1, 1); }
-    public class ContentSizeFitter : MonoBehaviour { }
     public class RawImage : MonoBehaviour
     {
         public Texture texture;
